@@ -26,6 +26,8 @@ namespace DalroNia.Register
         private System.Windows.Forms.ToolStripButton btnRefresh;
         private System.Windows.Forms.ToolStripButton btnPrint;
         private System.Windows.Forms.ToolStripButton btnOpenCashDrawer;
+        private System.Windows.Forms.ToolStripButton btnClockInClockOut;
+        private System.Windows.Forms.ToolStripButton btnLogOut;
         private System.Windows.Forms.ToolStrip topToolBar;
 
         protected override void Dispose(bool disposing)
@@ -63,6 +65,8 @@ namespace DalroNia.Register
             this.btnRefresh = new System.Windows.Forms.ToolStripButton();
             this.btnPrint = new System.Windows.Forms.ToolStripButton();
             this.btnOpenCashDrawer = new System.Windows.Forms.ToolStripButton();
+            this.btnClockInClockOut = new System.Windows.Forms.ToolStripButton();
+            this.btnLogOut = new System.Windows.Forms.ToolStripButton();
             this.topToolBar = new System.Windows.Forms.ToolStrip();
             this.contextBrowser.SuspendLayout();
             this.statusStrip1.SuspendLayout();
@@ -226,6 +230,22 @@ namespace DalroNia.Register
             this.btnOpenCashDrawer.Name = "btnOpenCashDrawer";
             this.btnOpenCashDrawer.Click += new System.EventHandler(this.btnOpenCashDrawer_Click);
             // 
+            // btnClockInClockOut
+            // 
+            this.btnClockInClockOut.AutoToolTip = false;
+            resources.ApplyResources(this.btnClockInClockOut, "btnClockInClockOut");
+            this.btnClockInClockOut.Margin = new System.Windows.Forms.Padding(0, 5, 20, 5);
+            this.btnClockInClockOut.Name = "btnClockInClockOut";
+            this.btnClockInClockOut.Click += new System.EventHandler(this.btnClockInClockOut_Click);
+            // 
+            // btnLogOut
+            // 
+            this.btnLogOut.AutoToolTip = false;
+            resources.ApplyResources(this.btnLogOut, "btnLogOut");
+            this.btnLogOut.Margin = new System.Windows.Forms.Padding(0, 5, 20, 5);
+            this.btnLogOut.Name = "btnLogOut";
+            this.btnLogOut.Click += new System.EventHandler(this.btnLogOut_Click);
+            // 
             // topToolBar
             // 
             this.topToolBar.AllowMerge = false;
@@ -239,7 +259,9 @@ namespace DalroNia.Register
             this.btnPreferences,
             this.btnRefresh,
             this.btnPrint,
-            this.btnOpenCashDrawer});
+            this.btnOpenCashDrawer,
+            this.btnClockInClockOut,
+            this.btnLogOut});
             this.topToolBar.Name = "topToolBar";
             this.topToolBar.RenderMode = System.Windows.Forms.ToolStripRenderMode.System;
             // 

@@ -17,6 +17,7 @@ using DalroNia.Register.Support;
 using DalroNia.Register.Utility;
 using log4net;
 using System.Xml;
+using PowerState = Microsoft.PointOfService.PowerState;
 
 namespace DalroNia.Register
 {
