@@ -225,6 +225,53 @@ namespace DalroNia.Register.Tests
         }
 
         [Fact]
+        public void SettingsButton_OpensTheDialog_WhoseSaveWithNoDevicesReleasesThem()
+        {
+            ui.Invoke(new Action(() =>
+            {
+                SetAllDevices();
+                StartTerminal();
+                terminal.Show();
+                Field<ToolStripButton>(terminal, "btnPreferences").PerformClick();
+                var form = Application.OpenForms.OfType<Preferences>().Single();
+                foreach (string name in new[] { "cmbPrinter", "cmbPrinter2", "cmbCashDrawer", "cmbLineDisplay" })
+                    Field<ComboBox>(form, name).SelectedIndex = 0;
+                Click(form, "Save");
+
+                Assert.Null(PosDeviceManager.GetActiveDevice<CashDrawer>());
+                Assert.Null(PosDeviceManager.GetActiveDevice<PosPrinter>("POS_PRINTER_SECONDARY"));
+                Assert.Equal("", Properties.Devices.Default.Printer2_Description);
+                Assert.Equal("*Settings", Field<ToolStripButton>(terminal, "btnPreferences").Text);
+            }));
+        }
+
+        [Fact]
+        public void CloseTab_ClosesAnOpenedTab_ButNeverTheMainOne()
+        {
+            ui.Invoke(new Action(() =>
+            {
+                SetAllDevices();
+                StartTerminal();
+                var tabs = Field<TabControl>(terminal, "browserTabs");
+                var closeTab = Field<ToolStripMenuItem>(terminal, "closeTabToolStripMenuItem");
+                tabs.TabPages.Add("Receipt");
+                tabs.SelectedIndex = 1;
+                closeTab.PerformClick();
+                Assert.Equal(1, tabs.TabCount);
+
+                bool refused = false;
+                WhenShown(o => o != terminal, message =>
+                {
+                    refused = true;
+                    Click(message, "OK");
+                });
+                closeTab.PerformClick();
+                Assert.True(refused);
+                Assert.Equal(1, tabs.TabCount);
+            }));
+        }
+
+        [Fact]
         public void DrawerButton_FollowsTheLoggedInUsersRoleOrType_UntilLogOut()
         {
             ui.Invoke(new Action(() =>
