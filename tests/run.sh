@@ -6,7 +6,7 @@ dotnet build DalroNia.Register.slnx -nologo -v q
 runner="${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
 cd tests/DalroNia.Register.Tests/bin/Debug/net48
 status=0
-xvfb-run -a mono "$runner" DalroNia.Register.Tests.dll -noshadow > xunit.log 2>&1 || status=$?
+timeout 1200 xvfb-run -a mono "$runner" DalroNia.Register.Tests.dll -noshadow > xunit.log 2>&1 || status=$?
 cat xunit.log
 # The summary again, as "N passed, N failed".
 sed -n 's/.*Total: \([0-9]*\), Errors: \([0-9]*\), Failed: \([0-9]*\), Skipped: \([0-9]*\).*/\1 \2 \3 \4/p' xunit.log |
