@@ -76,7 +76,7 @@ namespace Microsoft.PointOfService
 
         public void Claim(int timeout)
         {
-            VerifyState(ControlState.Closed, ErrorCode.Closed, "The device is not open");
+            VerifyOpen();
             if (Claimed)
                 return;
             lock (claimedDevices)
@@ -101,7 +101,7 @@ namespace Microsoft.PointOfService
 
         public void Close()
         {
-            VerifyState(ControlState.Closed, ErrorCode.Closed, "The device is not open");
+            VerifyOpen();
             if (Claimed)
                 Release();
             State = ControlState.Closed;
@@ -127,7 +127,7 @@ namespace Microsoft.PointOfService
             get { return powerNotify; }
             set
             {
-                VerifyState(ControlState.Closed, ErrorCode.Closed, "The device is not open");
+                VerifyOpen();
                 if (deviceEnabled)
                     throw new PosControlException("PowerNotify cannot change while the device is enabled", ErrorCode.Illegal);
                 powerNotify = value;
@@ -166,10 +166,10 @@ namespace Microsoft.PointOfService
                 throw new PosControlException("The device is not enabled", ErrorCode.Disabled);
         }
 
-        private void VerifyState(ControlState refused, ErrorCode errorCode, string message)
+        private void VerifyOpen()
         {
-            if (State == refused)
-                throw new PosControlException(message, errorCode);
+            if (State == ControlState.Closed)
+                throw new PosControlException("The device is not open", ErrorCode.Closed);
         }
     }
 }
