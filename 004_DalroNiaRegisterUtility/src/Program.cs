@@ -142,7 +142,8 @@ namespace DalroNia.Register.Utility
                 throw ex;
             }
 
-            // Failures here are only logged, not rethrown, so the process still exits normally.
+            // Failures are logged and rethrown, so the unhandled-exception handler ends the
+            // process with code 5000.
             try
             {
                 AppRegistry.CreateStationID();
@@ -150,6 +151,7 @@ namespace DalroNia.Register.Utility
             catch (Exception ex)
             {
                 log.Fatal("Failed while creating Creating a Register ID", ex);
+                throw ex;
             }
         }
 
@@ -174,7 +176,7 @@ namespace DalroNia.Register.Utility
 
             try
             {
-                // A malformed GUID string throws FormatException, which is logged below and not
+                // A malformed GUID string throws FormatException, which is logged below and
                 // rethrown.
                 Guid convertedLegacyId = new System.Guid(legacyStationID);
                 AppRegistry.CreateStationID(convertedLegacyId);
@@ -183,6 +185,7 @@ namespace DalroNia.Register.Utility
             {
 
                 log.Fatal("Failed while creating Migrating a Register ID", ex);
+                throw ex;
             }
         }
 

@@ -64,9 +64,9 @@ namespace DalroNia.Register.Tests
         }
 
         [Fact]
-        public void MigrateStationID_StoresTheGivenGuid_ButNotAMalformedOne()
+        public void MigrateStationID_StoresTheGivenGuid_AndFailsOnAMalformedOne()
         {
-            Assert.Equal(0, Run("/migrateStationID", "not-a-guid"));
+            Assert.Equal(5000 & 0xFF, Run("/migrateStationID", "not-a-guid"));
             Assert.Null(Value(StationKey, "POSStationID"));
 
             const string legacy = "0f8fad5b-d9cb-469f-a165-70867728950e";
