@@ -183,9 +183,8 @@ namespace DalroNia.Register.DeviceSupport
                         }
                     }
 
-                    posDevice.DeviceEnabled = true;
-
-                    // Runs after enabling. IsSubclassOf matches instances of types derived from
+                    // Runs before enabling, because CartridgeNotify may only be set while the
+                    // device is disabled. IsSubclassOf matches instances of types derived from
                     // PosPrinter, not a plain PosPrinter. Output is kept synchronous, so print
                     // calls return only when they are done.
                     if (posDevice.GetType().IsSubclassOf(typeof(PosPrinter)))
@@ -196,6 +195,8 @@ namespace DalroNia.Register.DeviceSupport
                             ((PosPrinter)posDevice).CartridgeNotify = PrinterCartridgeNotify.Enabled;
                         }
                     }
+
+                    posDevice.DeviceEnabled = true;
 
                     log.Info("Device Operation Success: Enabled");
                     log.Info("Device Initialization Completed");
@@ -484,8 +485,8 @@ namespace DalroNia.Register.DeviceSupport
                 {
                     log.Info("+ReleasePosDevice: " + posDevice.DeviceDescription);
 
-                    // A Closed device is neither released, unwired nor closed. Events wired to it
-                    // stay attached.
+                    // A Closed device is neither released nor closed; only its events are
+                    // detached, in case an attempt wired them before its Open failed.
                     if (posDevice.State != ControlState.Closed)
                     {
                         if (posDevice.Claimed)
@@ -500,6 +501,10 @@ namespace DalroNia.Register.DeviceSupport
                             posDevice.Close();
                         }
                         catch { }
+                    }
+                    else
+                    {
+                        WireEvents(posDevice, false);
                     }
 
                     log.Info("-ReleasePosDevice");

@@ -12,10 +12,24 @@ namespace Microsoft.PointOfService
         private bool recEmpty;
         private bool recNearEnd;
         private PrinterCartridgeStates cartridgeState = PrinterCartridgeStates.Ok;
+        private PrinterCartridgeNotify cartridgeNotify;
 
         public override bool AsyncMode { get; set; }
         public override PrinterCartridgeSensors CapRecCartridgeSensor => PrinterCartridgeSensors.Empty | PrinterCartridgeSensors.NearEnd;
-        public override PrinterCartridgeNotify CartridgeNotify { get; set; }
+
+        /// <summary>
+        /// Can only be set while the device is not enabled.
+        /// </summary>
+        public override PrinterCartridgeNotify CartridgeNotify
+        {
+            get { return cartridgeNotify; }
+            set
+            {
+                if (DeviceEnabled)
+                    throw new PosControlException("CartridgeNotify cannot change while the device is enabled", ErrorCode.Illegal);
+                cartridgeNotify = value;
+            }
+        }
         public override PrinterCartridgeStates RecCartridgeState => cartridgeState;
         public override bool CapRecEmptySensor => true;
         public override bool RecEmpty => recEmpty;

@@ -43,6 +43,7 @@ namespace DalroNia.Register.Tests
             Assert.Equal("SimulatedPrinter1", first.DeviceName);
             Assert.Equal("SimulatedPrinter2", second.DeviceName);
             Assert.True(first.Claimed && first.DeviceEnabled && second.DeviceEnabled);
+            Assert.Equal(PrinterCartridgeNotify.Enabled, first.CartridgeNotify);
             Assert.Same(PosDeviceManager.GetActiveDevice<CashDrawer>(), PosDeviceManager.GetActiveDevice("CashDrawer"));
             Assert.Null(PosDeviceManager.GetActiveDevice<CashDrawer>(Secondary));
             Assert.Equal(new[] { "", Secondary, "" }, changes.ConvertAll(o => o.Item2));
