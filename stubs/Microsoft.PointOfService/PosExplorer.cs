@@ -58,6 +58,7 @@ namespace Microsoft.PointOfService
             new DeviceInfo("PosPrinter", "SimulatedPrinter2", "Simulated receipt printer 2", () => new SimulatedPosPrinter()),
             new DeviceInfo("CashDrawer", "SimulatedCashDrawer", "Simulated cash drawer", () => new SimulatedCashDrawer()),
             new DeviceInfo("LineDisplay", "SimulatedLineDisplay", "Simulated line display", () => new SimulatedLineDisplay()),
+            new DeviceInfo("LineDisplay", "SimulatedLineDisplay16", "Simulated 16-column line display", () => new SimulatedLineDisplay(16)),
         };
 
         /// <summary>

@@ -70,8 +70,9 @@ namespace Microsoft.PointOfService
     }
 
     /// <summary>
-    /// A two-line, twenty-column display. Window 0 is the whole display; CreateWindow adds a text
-    /// window, which may be wider than its viewport, and makes it current.
+    /// A two-line display, twenty columns wide unless told otherwise. Window 0 is the whole
+    /// display; CreateWindow adds a text window, which may be wider than its viewport, and makes it
+    /// current.
     /// </summary>
     public class SimulatedLineDisplay : LineDisplay
     {
@@ -84,13 +85,14 @@ namespace Microsoft.PointOfService
         private readonly List<Window> windows = new List<Window>();
         private int currentWindow;
 
-        public SimulatedLineDisplay()
+        public SimulatedLineDisplay(int columns = 20)
         {
+            DeviceColumns = columns;
             windows.Add(NewWindow(DeviceRows, DeviceColumns));
         }
 
         public int DeviceRows => 2;
-        public override int DeviceColumns => 20;
+        public override int DeviceColumns { get; }
         public override int Columns => windows[currentWindow].Columns;
         public override DisplayMarqueeType MarqueeType { get; set; }
         public override int MarqueeUnitWait { get; set; }

@@ -45,6 +45,10 @@ namespace DalroNia.Register.Tests
             helper.DisplaySideBySideLine(1, "Qty 3", "Chocolate cake slice", "right");
             Assert.Equal("Chocolate cake  4.25", display.GetText(0, 0));
             Assert.Equal("Qty 3 Chocolate cake", display.GetText(0, 1));
+
+            // A right text wider than the display leaves no room on the left and keeps its start.
+            helper.DisplaySideBySideLine(0, "Qty 3", "Chocolate cake slice, large", "left");
+            Assert.Equal("Chocolate cake slice", display.GetText(0, 0));
         }
 
         [Fact]
@@ -60,6 +64,13 @@ namespace DalroNia.Register.Tests
             Assert.Equal(0, display.CurrentWindow);
             Assert.Equal(DisplayMarqueeType.None, display.MarqueeType);
             Assert.Equal("Hello" + new string(' ', 15), display.GetText(0, 0));
+
+            // On a display of another width the viewport takes that width.
+            PosDeviceManager.SetActiveDevice("LineDisplay", "SimulatedLineDisplay16");
+            var narrow = (SimulatedLineDisplay)PosDeviceManager.GetActiveDevice<LineDisplay>();
+            new LineDisplayHelper(narrow, "Welcome", 1).DisplayIdleText();
+            Assert.Equal(16 + 32, narrow.Columns);
+            Assert.Equal(new string(' ', 16) + "Welcome" + new string(' ', 25), narrow.GetText(1, 0));
         }
     }
 }

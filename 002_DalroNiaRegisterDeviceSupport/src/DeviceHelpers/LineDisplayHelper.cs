@@ -71,16 +71,17 @@ namespace DalroNia.Register.DeviceSupport.DeviceHelpers
             }
             else
             {
-                // The left text gets truncated first, which is the default behavior.
+                // The left text gets truncated first, which is the default behavior. A right
+                // text longer than the display keeps its first Columns characters.
                 leftText = TruncateString(leftText, usableColumns - rightText.Length);
+                rightText = TruncateString(rightText, topRightCornerColumn);
             }
 
             // Now that we have the final correct text for the left and right,
             // display them.
 
             Device.DisplayTextAt(line, 0, leftText);
-            // Right text ends at the last column. If both texts are still too long, they overlap
-            // here.
+            // Right text ends at the last column.
             Device.DisplayTextAt(line, topRightCornerColumn - rightText.Length, rightText);
         }
 
@@ -98,7 +99,7 @@ namespace DalroNia.Register.DeviceSupport.DeviceHelpers
                 largerOfTwoLengths += (Device.DeviceColumns * 2); // 2x window size so the text is on & offscreen
 
                 // make a long string in a fake window larger than the display area
-                Device.CreateWindow(0, 0, 2, 20, 2, largerOfTwoLengths);
+                Device.CreateWindow(0, 0, 2, Device.DeviceColumns, 2, largerOfTwoLengths);
 
                 // activate the window we just made right offscreen so first scroll is over the border
                 Device.CurrentWindow = 1;
