@@ -164,9 +164,8 @@ namespace DalroNia.Register
                 {
                     status_message = "Paper empty";
                 }
-
                 //Checking paper near end
-                if (receiptPrinter.CapRecNearEndSensor && receiptPrinter.RecNearEnd)
+                else if (receiptPrinter.CapRecNearEndSensor && receiptPrinter.RecNearEnd)
                 {
                     status_message = "Paper near end";
                 }
@@ -272,7 +271,7 @@ namespace DalroNia.Register
             Application.UseWaitCursor = false;
             UserInfo.Clear();
             lblUserName.Text = "Not logged in";
-            HtmlElement htmlElement = this.CurrentWebBrowser.Document.GetElementById("UserInfoXml");
+            HtmlElement htmlElement = ((System.Windows.Forms.WebBrowser)sender).Document.GetElementById("UserInfoXml");
             if (htmlElement != null && htmlElement.TagName == "xml")
             {
                 XmlDocument xmlDoc = new XmlDocument();
@@ -283,6 +282,7 @@ namespace DalroNia.Register
                 catch(XmlException ex)
                 {
                     log.Error("Error parsing the XML Data island", ex);
+                    SetDrawerEnabledStatus();
                     return;
                 }
 
