@@ -108,8 +108,8 @@ namespace DalroNia.Register.Support
         }
 
         /// <summary>
-        /// Each call uses a fresh browser and does not wait for the page; a missing factory just
-        /// returns.
+        /// Each call uses a fresh browser, disposed once its page has loaded, and does not wait
+        /// for the page; a missing factory just returns.
         /// </summary>
         public void CallIXRORIOWebService(string fullUrl)
         {
@@ -127,6 +127,7 @@ namespace DalroNia.Register.Support
             {
                 return;
             }
+            webBrowser.DocumentCompleted += (sender, e) => webBrowser.Dispose();
             webBrowser.Navigate(fullUrl);
         }
 
