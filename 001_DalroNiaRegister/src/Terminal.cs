@@ -271,7 +271,7 @@ namespace DalroNia.Register
             Application.UseWaitCursor = false;
             UserInfo.Clear();
             lblUserName.Text = "Not logged in";
-            HtmlElement htmlElement = ((System.Windows.Forms.WebBrowser)sender).Document.GetElementById("UserInfoXml");
+            HtmlElement htmlElement = ((WebBrowser)sender).Document.GetElementById("UserInfoXml");
             if (htmlElement != null && htmlElement.TagName == "xml")
             {
                 XmlDocument xmlDoc = new XmlDocument();
