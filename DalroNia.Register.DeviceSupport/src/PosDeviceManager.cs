@@ -104,14 +104,12 @@ namespace DalroNia.Register.DeviceSupport
 
                     log.Info("Initializing IXRORIO Register: " + type.Name + " - Attempt " + i);
 
-                    ControlState state;
                     var currentState = "Unknown";
                     // Reading State can throw on some service objects. In that case the state is
                     // logged as "Unknown" and initialization carries on.
                     try
                     {
-                        state = posDevice.State;
-                        currentState = state.ToString();
+                        currentState = posDevice.State.ToString();
                     }
                     catch { }
                     log.Info("Current Device Status: " + currentState);
@@ -120,8 +118,7 @@ namespace DalroNia.Register.DeviceSupport
                     {
                         try
                         {
-                            var statusCode = posDevice.State;
-                            currentState = statusCode.ToString();
+                            currentState = posDevice.State.ToString();
                         }
                         catch { }
 
@@ -130,8 +127,7 @@ namespace DalroNia.Register.DeviceSupport
                         if (currentState == ControlState.Closed.ToString())
                         {
                             posDevice.Open();
-                            var statusCode = posDevice.State;
-                            currentState = statusCode.ToString();
+                            currentState = posDevice.State.ToString();
                             log.Info("Device Operation Success: Open");
                         }
                         else
@@ -150,8 +146,7 @@ namespace DalroNia.Register.DeviceSupport
 
                             ReleasePosDevice(posDevice);
                             posDevice.Open();
-                            var statusCode = posDevice.State;
-                            currentState = statusCode.ToString();
+                            currentState = posDevice.State.ToString();
                         }
                         catch
                         {
@@ -170,7 +165,7 @@ namespace DalroNia.Register.DeviceSupport
 
                     // PowerNotify may only be set while the device is not yet enabled, so this
                     // block must stay before DeviceEnabled = true. Failure is not fatal.
-                    if ((int)posDevice.CapPowerReporting != 0)
+                    if (posDevice.CapPowerReporting != PowerReporting.None)
                     {
                         try
                         {
@@ -190,7 +185,7 @@ namespace DalroNia.Register.DeviceSupport
                     if (posDevice.GetType().IsSubclassOf(typeof(PosPrinter)))
                     {
                         ((PosPrinter)posDevice).AsyncMode = false;
-                        if ((int)((PosPrinter)posDevice).CapRecCartridgeSensor != 0)
+                        if (((PosPrinter)posDevice).CapRecCartridgeSensor != PrinterCartridgeSensors.None)
                         {
                             ((PosPrinter)posDevice).CartridgeNotify = PrinterCartridgeNotify.Enabled;
                         }
@@ -298,8 +293,6 @@ namespace DalroNia.Register.DeviceSupport
         public static List<DeviceInfo> GetAvailableDevices(string deviceType)
         {
             var list = new List<DeviceInfo>();
-            // allDevices is not used. Only the devices of the requested type are returned.
-            var allDevices = PosExplorer.GetDevices();
             var typedDevices = PosExplorer.GetDevices(deviceType);
 
             for (int i = 0; i < typedDevices.Count; i++)
@@ -316,7 +309,7 @@ namespace DalroNia.Register.DeviceSupport
         /// <returns>DeviceInfo.</returns>
         public static DeviceInfo GetDeviceInfo(string deviceType, string serviceObjectName)
         {
-            var availableDevices = GetAvailableDevices(deviceType.ToString());
+            var availableDevices = GetAvailableDevices(deviceType);
 
             // Devices are matched on the service object name. Returns null when none matches.
             var deviceInfo = availableDevices.Find(o => o.ServiceObjectName == serviceObjectName);
@@ -376,9 +369,7 @@ namespace DalroNia.Register.DeviceSupport
         /// <returns></returns>
         public static T GetActiveDevice<T>(string tag) where T : PosCommon
         {
-            Type type = typeof(T);
-
-            return (T)GetActiveDevice(type, tag);
+            return (T)GetActiveDevice(typeof(T), tag);
         }
 
         /// <summary>
@@ -575,13 +566,11 @@ namespace DalroNia.Register.DeviceSupport
                 + "   " + device.Description
             );
 
-            PosCommon posDevice = null;
-
             // The previous device of this type under this tag is released first, so the new
             // instance can claim the same hardware.
             ReleasePosDevice(deviceType, tag);
 
-            posDevice = (PosCommon)PosExplorer.CreateInstance(device);
+            var posDevice = (PosCommon)PosExplorer.CreateInstance(device);
 
             // If initialization throws, nothing is added and the old device is already gone, so
             // the tag has no device of this type.
@@ -772,8 +761,6 @@ namespace DalroNia.Register.DeviceSupport
                     tag = kvp.Key;
                 }
             }
-
-            JsonSerializerSettings jsonSettings = new JsonSerializerSettings();
 
             string logMsg = "OnStatusUpdateEvent";
             logMsg += Environment.NewLine

@@ -67,11 +67,6 @@ namespace Microsoft.PointOfService
         public event DeviceChangedEventHandler DeviceAddedEvent;
         public event DeviceChangedEventHandler DeviceRemovedEvent;
 
-        public DeviceCollection GetDevices()
-        {
-            return new DeviceCollection(devices);
-        }
-
         public DeviceCollection GetDevices(string type)
         {
             return new DeviceCollection(devices.Where(o => o.Type == type).ToList());

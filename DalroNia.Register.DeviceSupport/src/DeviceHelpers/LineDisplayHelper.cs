@@ -140,12 +140,10 @@ namespace DalroNia.Register.DeviceSupport.DeviceHelpers
             if (s.Length < maxLength)
                 return s;
 
-            s = s.Substring(0, maxLength);
-
-            return s;
+            return s.Substring(0, maxLength);
         }
 
-        protected LineDisplay Device
+        protected new LineDisplay Device
         {
             get
             {
