@@ -53,11 +53,7 @@ namespace DalroNia.Register.Support
         {
             EnsureInitialized();
 
-            var response = this.Invoke(new Func<object>(() =>
-            {
-                object r = browser.Document.InvokeScript(functionName, args);
-                return r; 
-            }));
+            var response = this.Invoke(new Func<object>(() => browser.Document.InvokeScript(functionName, args)));
             
             Type webApiResultType = typeof(WebApiResult<T>);
             // Starts as a failure, so a reply that fills nothing still reports success false.

@@ -246,8 +246,8 @@ namespace DalroNia.Register
 
         private void webBrowser_DocumentTitleChanged(object sender, EventArgs e)
         {
-            WebBrowser bbb = (WebBrowser)sender;
-            TabPage theTabPage = (TabPage)bbb.Parent;
+            WebBrowser webBrowser = (WebBrowser)sender;
+            TabPage theTabPage = (TabPage)webBrowser.Parent;
             if (browserTabs.SelectedTab == theTabPage)
             {
                 string titleOfPage = "";
@@ -255,7 +255,7 @@ namespace DalroNia.Register
                 // For loading bugs.
                 try
                 {
-                    titleOfPage = bbb.DocumentTitle;
+                    titleOfPage = webBrowser.DocumentTitle;
                 }
                 catch
                 {
